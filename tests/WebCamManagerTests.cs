@@ -102,7 +102,7 @@ namespace WebCamTests
             Assert.True(front.isPlaying);
             Assert.False(back.isPlaying);
 
-            manager.GetWebCamByName("Back").Play();
+            back.Play();
             manager.StopAll();
             Assert.False(front.isPlaying);
             Assert.False(back.isPlaying);
