@@ -118,6 +118,7 @@ namespace Privizo.WebCam
                     if (_webCameras[deviceName].height != height || _webCameras[deviceName].width != width)
                     {
                         _webCameras[deviceName].Stop();
+                        Object.Destroy(_webCameras[deviceName].WebCamTex);
                         WebCamTexture webcamTexture = new WebCamTexture(deviceName, width, height, fps);
                         _webCameras[deviceName].WebCamTex = webcamTexture;
                         _webCameras[deviceName].width = width;
@@ -157,6 +158,8 @@ namespace Privizo.WebCam
                         //create new webcam
                         WebCamTexture webcamTexture = new WebCamTexture(deviceName, width, height, fps);
                         WebCam webcam = new WebCam(i, webcamTexture);
+                        webcam.width = width;
+                        webcam.height = height;
                         webcam.Play();
 
                         _webCameras.Add(deviceName, webcam);
@@ -215,6 +218,7 @@ namespace Privizo.WebCam
                 else
                 {
                     _webCameras[deviceName].WebCamTex.Stop();
+                    Object.Destroy(_webCameras[deviceName].WebCamTex);
 
 
                     WebCamTexture webcamTexture = new WebCamTexture(deviceName);

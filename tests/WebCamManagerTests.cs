@@ -78,6 +78,10 @@ namespace WebCamTests
             Assert.True(back.isPlaying);
             Assert.Same(back, manager.GetWebCamByName("Back"));
             Assert.Null(manager.GetWebCamByName("Side"));
+
+            WebCamTexture front = manager.GetWebCamByName("Front", 1280, 720);
+            Assert.Same(front, manager.GetWebCam(0, 1280, 720));
+            Assert.True(front.isPlaying);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace UnityEngine
         public string name { get; }
     }
 
-    public class WebCamTexture
+    public class WebCamTexture : Object
     {
         /// <summary>
         /// The cameras plugged in; whoever plays the host sets them.
